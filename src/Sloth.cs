@@ -1,0 +1,2 @@
+// The losing ending, spawned as Cathulu is.
+public class Sloth : Cathulu { }
