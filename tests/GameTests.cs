@@ -125,15 +125,14 @@ public class GameTests
     {
         Load("Game", false);
         var game = GameManager.Instance;
-        game.AddScore(250);
+        game.AddScore(210);
         Program.Wait(1.1f);
-        Assert.Equal("250", game.pointText.text);
-        Assert.Equal(new[] { 2, 2, 0, 0, 0, 0 }, game.candles.Select(c => (int)MathF.Round(c.flameLight.intensity)));
+        Assert.Equal("210", game.pointText.text);
+        Assert.Equal(new[] { 2, 0, 0, 0, 0, 0 }, game.candles.Select(c => (int)MathF.Round(c.flameLight.intensity)));
         game.AddScore(500);
         Assert.Equal(666, game.score);
         Assert.True(game.cathulu.root.activeSelf);
-        SayShownWord();
-        Assert.Equal(666, game.score);
+        Assert.DoesNotContain("SCORE", Heard(SayShownWord));
     }
 
     [Fact]
@@ -181,10 +180,10 @@ public class GameTests
         Engine.Frame(Program.Step);
         Assert.True(outside == null && inside == null);
         Assert.Equal(111, GameManager.Instance.score);
-        GameManager.Instance.AddScore(555);
+        GameManager.Instance.AddScore(-777);
         Launch(1);
         Engine.Frame(Program.Step);
-        Assert.Equal(666, GameManager.Instance.score);
+        Assert.Equal(-666, GameManager.Instance.score);
     }
 
     [Fact]
