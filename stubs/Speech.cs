@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace UnityEngine.Windows.Speech
 {
-    public enum ConfidenceLevel { High, Medium, Low, Rejected }
+    public enum ConfidenceLevel { High, Rejected }
 
     public struct PhraseRecognizedEventArgs
     {
