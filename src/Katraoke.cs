@@ -79,10 +79,10 @@ public class Katraoke : MonoBehaviour {
         AudioManager.Play(AudioManager.instance.sfx_dissenso);
 
         miaoText.DOColor(Color.green, 0.1f).OnComplete(() => {
-            miaoText.DOColor(Color.white, 0.1f);
-        })
-        .OnComplete(() => {
-            miaoText.DOColor(Color.green, 0.1f);
+            miaoText.DOColor(Color.white, 0.1f)
+            .OnComplete(() => {
+                miaoText.DOColor(Color.green, 0.1f);
+            });
         });
         miaoText.transform.DOPunchScale(Vector3.one * 0.1f, 0.4F, 10);
 

@@ -20,6 +20,8 @@ public class MenuManager : MonoBehaviour
 
     public void OnStart()
     {
+        if(_starting) return;
+        _starting = true;
         StartCoroutine(StartCR());
     }
 

@@ -8,6 +8,7 @@ public class OrbitingBody : MonoBehaviour
 
 	private float explosionTime = 5;
 	private bool isOrbiting = false;
+	private bool isExploding = false;
 
 	void Awake()
 	{
@@ -74,6 +75,8 @@ public class OrbitingBody : MonoBehaviour
 	public void ExplodeOutside() {
 		if(rigidBody == null) return;
 		if(!isOrbiting) return;
+		if(isExploding) return;
+		isExploding = true;
 		StartCoroutine(ExplodeOutsideC());
 	}
 

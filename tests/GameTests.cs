@@ -184,6 +184,9 @@ public class GameTests
         Launch(1);
         Engine.Frame(Program.Step);
         Assert.Equal(-666, GameManager.Instance.score);
+        var body = Launch(4).GetComponent<Rigidbody>();
+        Program.Wait(0.2f);
+        Assert.InRange(body.velocity.magnitude, 10, 50);
     }
 
     [Fact]
