@@ -47,7 +47,6 @@ public class OrbitingBody : MonoBehaviour
 
 		Vector3 center = SceneManager.Instance.center.position;
 
-		float dist = Vector2.Distance(center, rigidBody.transform.position);
 		Vector3 toCenter = (center - rigidBody.transform.position);
 		// Height is dropped so the pull is purely horizontal.
 		toCenter.y = 0;
@@ -84,7 +83,6 @@ public class OrbitingBody : MonoBehaviour
 		while(true) {
 			if(rigidBody == null) yield break;
 			Vector3 center = SceneManager.Instance.center.position;
-			float dist = Vector2.Distance(center, rigidBody.transform.position);
 			Vector3 toCenter = (center - rigidBody.transform.position);
 			// The push grows with elapsed time squared: 5 s gives 25 × 40 = 1000, and 6 s gives
 			// 1440.
