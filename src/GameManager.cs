@@ -133,14 +133,14 @@ public class GameManager : MonoBehaviour {
         float k = 0.0f;
         Color target = c * 10;
         while(k < 1f) {
-            Color startColor = Color.Lerp(_baseEmissionColor, target, k);
-            bertoSprite.material.SetColor("_EmissionColor", startColor);
+            Color emissionColor = Color.Lerp(_baseEmissionColor, target, k);
+            bertoSprite.material.SetColor("_EmissionColor", emissionColor);
             k += Time.deltaTime * 2;
             yield return new WaitForEndOfFrame();
         }
         while(k > 0f) {
-            Color startColor = Color.Lerp(_baseEmissionColor, target, k);
-            bertoSprite.material.SetColor("_EmissionColor", startColor);
+            Color emissionColor = Color.Lerp(_baseEmissionColor, target, k);
+            bertoSprite.material.SetColor("_EmissionColor", emissionColor);
             k -= Time.deltaTime * 2;
             yield return new WaitForEndOfFrame();
         }
